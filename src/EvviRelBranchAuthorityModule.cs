@@ -33,6 +33,12 @@ namespace EvviRel.BranchAuthority
             Configure<EvviRelDefaultBranchAuthorityStoreOptions>(configuration);
 
             context.Services.TryAddTransient<IBranchAuthorityStore, BranchAuthorityConfigurationStore>();
+            context.Services.TryAddSingleton<IBranchAuthorityResolveResultAccessor, NullBranchAuthorityResolveResultAccessor>();
+
+            Configure<EvviRelBranchAuthorityResolveOptions>(options =>
+            {
+                options.BranchAuthorityResolvers.Insert(0, new CurrentUserAuthorityBranchResolveContributor());
+            });
         }
     }
 }

@@ -1,0 +1,8 @@
+using Volo.Abp.Modularity;
+
+namespace EvviRel.BranchAuthority.Abstractions
+{
+    public class EvviRelBranchAuthorityAbstractionsModule : AbpModule
+    {
+    }
+}

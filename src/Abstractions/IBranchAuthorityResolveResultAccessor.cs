@@ -1,0 +1,7 @@
+namespace EvviRel.BranchAuthority.Abstractions
+{
+    public interface IBranchAuthorityResolveResultAccessor
+    {
+        AuthorityBranchResolveResult? Result { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace EvviRel.BranchAuthority.Abstractions
+{
+    public interface ICurrentAuthorityBranchAccessor
+    {
+        BasicAuthorityBranchInfo? Current { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace EvviRel.BranchAuthority
+{
+    public class EvviRelUserAuthorityBranchesLastKnownGoodCacheItem : EvviRelUserAuthorityBranchesCacheItem
+    {
+    }
+}

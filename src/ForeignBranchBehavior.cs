@@ -1,0 +1,8 @@
+namespace EvviRel.BranchAuthority
+{
+    public enum ForeignBranchBehavior
+    {
+        UseDefaultBranch,
+        Throw
+    }
+}

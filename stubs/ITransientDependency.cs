@@ -1,0 +1,7 @@
+// ABP stand-in.
+namespace Volo.Abp.DependencyInjection
+{
+    public interface ITransientDependency
+    {
+    }
+}
