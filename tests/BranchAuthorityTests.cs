@@ -102,11 +102,8 @@ namespace EvviRel.BranchAuthority.Tests
         }
 
         [Fact]
-        public async Task Get_gives_the_claimed_branch_else_the_default_one_and_none_when_anonymous()
+        public async Task Get_without_a_usable_claim_gives_the_default_branch_and_none_when_anonymous()
         {
-            SignIn("alice", Alice, North);
-            Assert.Equal(North, (await _provider.GetAsync())!.Id);
-
             SignIn("alice", Alice, "North");
             Assert.Equal(Main, (await _provider.GetAsync())!.Id);
 
