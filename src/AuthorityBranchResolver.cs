@@ -42,6 +42,8 @@ namespace EvviRel.BranchAuthority
                         {
                             break;
                         }
+
+                        context = new BranchAuthorityResolveContext(scope.ServiceProvider);
                     }
                 }
             }

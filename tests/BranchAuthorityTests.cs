@@ -15,7 +15,6 @@ namespace EvviRel.BranchAuthority.Tests
     {
         private readonly IBranchAuthorityConfigurationProvider _provider = Get<IBranchAuthorityConfigurationProvider>();
 
-        // From example/appsettings.json.
         private static readonly Guid Main = Guid.Parse("a1000000-0000-0000-0000-000000000001");
         private static readonly Guid North = Guid.Parse("a1000000-0000-0000-0000-000000000002");
         private static readonly Guid Alice = Guid.Parse("b2000000-0000-0000-0000-000000000001");
@@ -131,7 +130,7 @@ namespace EvviRel.BranchAuthority.Tests
         [Fact]
         public async Task Get_gives_the_branch_named_by_a_contributor_added_after_the_user_claim()
         {
-            var provider = Get<IBranchAuthorityConfigurationProvider>(s => s.Configure<EvviRelBranchAuthorityResolveOptions>(o => o.BranchAuthorityResolvers.Add(new NorthNameContributor())));
+            var provider = Get<IBranchAuthorityConfigurationProvider>(s => s.Configure<EvviRelBranchAuthorityResolveOptions>(o => o.BranchAuthorityResolvers.AddRange(new[] { new NorthNameContributor { BranchName = null }, new NorthNameContributor() })));
             SignIn("alice", Alice, Main);
 
             Assert.Equal(North, (await provider.GetAsync())!.Id);
