@@ -63,16 +63,16 @@ namespace EvviRel.BranchAuthority
                 BranchAuthorityResolveResultAccessor.Result = resolveResult;
             }
 
-            BranchAuthorityConfiguration? BranchAuthority = null;
+            BranchAuthorityConfiguration? branchAuthority = null;
             if (resolveResult.AuthorityBranchIdOrName != null)
             {
-                BranchAuthority = await FindBranchAuthorityAsync(resolveResult.AuthorityBranchIdOrName);
+                branchAuthority = await FindBranchAuthorityAsync(resolveResult.AuthorityBranchIdOrName);
 
-                if (BranchAuthority == null)
+                if (branchAuthority == null)
                 {
                     throw new BusinessException("EvviRel.BranchAuthority:010001");
                 }
-                if (!BranchAuthority.IsActive)
+                if (!branchAuthority.IsActive)
                 {
                     throw new BusinessException("EvviRel.BranchAuthority:010002");
                 }
@@ -87,14 +87,14 @@ namespace EvviRel.BranchAuthority
                             return await GetDefaultBranchAuthorityAsync(CurrentUser.Id.Value, resolveResult);
                         }
 
-                        if (!userBranchIds.Contains(BranchAuthority.Id))
+                        if (!userBranchIds.Contains(branchAuthority.Id))
                         {
                             Logger.LogWarning(
                                 "User {UserId} requested branch {BranchId} that is not assigned to them",
                                 CurrentUser.Id.Value,
-                                BranchAuthority.Id);
+                                branchAuthority.Id);
 
-                            resolveResult.ForeignBranchAuthorityId = BranchAuthority.Id;
+                            resolveResult.ForeignBranchAuthorityId = branchAuthority.Id;
 
                             if (Options.ForeignBranchBehavior == ForeignBranchBehavior.Throw)
                             {
@@ -116,7 +116,7 @@ namespace EvviRel.BranchAuthority
                 }
             }
 
-            return BranchAuthority;
+            return branchAuthority;
         }
 
         protected virtual async Task<BranchAuthorityConfiguration> GetDefaultBranchAuthorityAsync(
