@@ -33,8 +33,8 @@ namespace EvviRel.BranchAuthority
             _currentAuthorityBranchAccessor.Current = new BasicAuthorityBranchInfo(authorityBranchId, name);
             return new DisposeAction<(ICurrentAuthorityBranchAccessor, BasicAuthorityBranchInfo?)>(static (state) =>
             {
-                var (currentTenantAccessor, parentScope) = state;
-                currentTenantAccessor.Current = parentScope;
+                var (currentAuthorityBranchAccessor, parentScope) = state;
+                currentAuthorityBranchAccessor.Current = parentScope;
             }, (_currentAuthorityBranchAccessor, parentScope));
         }
 
