@@ -11,7 +11,7 @@ namespace EvviRel.BranchAuthority
             Check.NotNull(currentUser, nameof(currentUser));
 
             var branchIdClaim = currentUser.FindClaim("BranchId");
-            return branchIdClaim?.Value.IsNullOrWhiteSpace() == false && Guid.TryParse(branchIdClaim.Value.ToString(), out var parsedBranchId)
+            return branchIdClaim?.Value.IsNullOrWhiteSpace() == false && Guid.TryParse(branchIdClaim.Value, out var parsedBranchId)
                 ? parsedBranchId
                 : null;
         }
